@@ -39,13 +39,13 @@ namespace BIMVision
         public void SelectMany(OBJECT_ID[] ids, GARLATORSelectType type) =>
             Api.select_many(Pid, ids, (uint)(ids?.Length ?? 0), (SelectType)type);
 
-        public OBJECT_ID[] GetAllObjects() => List(Api.get_all_objects);
+        public OBJECT_ID[] GetAllObjects() => CountThenFill(Api.get_all_objects);
 
-        public OBJECT_ID[] GetSelected() => List(Api.get_selected);
+        public OBJECT_ID[] GetSelected() => CountThenFill(Api.get_selected);
 
         public int GetSelectedCount() => (int)Api.get_selected(Pid, null, 0);
 
-        public OBJECT_ID[] GetChilds(OBJECT_ID id) => List((pid, buffer, count) => Api.get_childs(pid, id, buffer, count));
+        public OBJECT_ID[] GetChilds(OBJECT_ID id) => CountThenFill((pid, buffer, count) => Api.get_childs(pid, id, buffer, count));
 
         public OBJECT_ID GetProject(OBJECT_ID id) => Api.get_project(Pid, id);
 
@@ -88,7 +88,7 @@ namespace BIMVision
         }
 
         // The viewer's list pattern: a null buffer gives the count, then a buffer of that size is filled.
-        private OBJECT_ID[] List(Func<PLUGIN_ID, OBJECT_ID[], uint, uint> get)
+        private OBJECT_ID[] CountThenFill(Func<PLUGIN_ID, OBJECT_ID[], uint, uint> get)
         {
             OBJECT_ID[] buffer = new OBJECT_ID[get(Pid, null, 0)];
             Array.Resize(ref buffer, (int)get(Pid, buffer, (uint)buffer.Length));
