@@ -63,10 +63,10 @@ namespace BIMVision
         return Marshal.UnsafeAddrOfPinnedArrayElement(pPluginKey, 0);
       else return IntPtr.Zero;
     }
-    private static void OnLoad(PLUGIN_ID pluginId, bool initializeGUI, IntPtr hostIcon32x32Png)
+    private static void OnLoad(PLUGIN_ID pluginId, bool registered, IntPtr viewerHwnd)
     {
       pPluginKey = null;
-      CurrentPlugin.OnLoad(pluginId, initializeGUI, hostIcon32x32Png);
+      CurrentPlugin.OnLoad(pluginId, registered, viewerHwnd);
     }
     private static void OnCallLimit() => CurrentPlugin.OnCallLimit();
     private static void OnUnload() => CurrentPlugin.OnUnload();
