@@ -295,7 +295,7 @@ namespace GARLATOR.Windows
             if (count > 0)
             {
                 OBJECT_ID[] objt = new OBJECT_ID[count];
-                uint cusdhd = Api.get_layer_objects(Pid, id, objt, count);
+                Api.get_layer_objects(Pid, id, objt, count);
                 r = IdsToBPIds(objt);
             }
             return r;	
@@ -337,7 +337,7 @@ namespace GARLATOR.Windows
             if (count > 0)
             {
                 OBJECT_ID[] objt = new OBJECT_ID[count];
-                uint cusdhd = Api.get_zone_objects(Pid, id, objt, count);
+                Api.get_zone_objects(Pid, id, objt, count);
                 r = IdsToBPIds(objt);
             }
             return r;
@@ -355,7 +355,7 @@ namespace GARLATOR.Windows
             if (count > 0)
             {
                 PropertySet_[] objt = new PropertySet_[count];
-                uint cusdhd = Api.get_property_sets(Pid, id, objt, count);
+                Api.get_property_sets(Pid, id, objt, count);
                 r = new GARLATORPropertySet[count];
                 for (int i = 0; i < r.Length; ++i)
                 {
@@ -381,7 +381,7 @@ namespace GARLATOR.Windows
             if (count > 0)
             {
                 Property_[] objt = new Property_[count];
-                uint cusdhd = Api.get_properties(Pid, ref id, objt, count);
+                Api.get_properties(Pid, ref id, objt, count);
                 r = new GARLATORProperty[count];
                 for (int i = 0; i < r.Length; ++i)
                 {
@@ -456,7 +456,7 @@ namespace GARLATOR.Windows
             if (count > 0)
             {
                 Material_[] objt = new Material_[count];
-                uint cusdhd = Api.get_object_materials(Pid, id, objt, count);
+                Api.get_object_materials(Pid, id, objt, count);
                 r = new GARLATORMaterial[count];
 
                 for (int i = 0; i < r.Length; ++i)
@@ -483,7 +483,7 @@ namespace GARLATOR.Windows
             if (count > 0)
             {
                 global::BIMVision.Property2_[] objt = new global::BIMVision.Property2_[count];
-                uint cusdhd = Api.get_properties2(Pid, ref id, objt, count);
+                Api.get_properties2(Pid, ref id, objt, count);
                 r = new GARLATORProperty2[count];
                 for (int i = 0; i < r.Length; ++i)
                 {
@@ -542,7 +542,7 @@ namespace GARLATOR.Windows
                                 if (objt[i].type == 0)
                                 {
                                     r.value_type = objt[i].value_type;
-                                    if (objt[i].value_type == 0)
+                                    if (objt[i].value_type == (int)GARLATORValueType.vt_string)
                                     {
                                         r.value_str = Marshal.PtrToStringUni(objt[i].value_str);
                                         r.value_num = 0;
