@@ -63,7 +63,7 @@ namespace GARLATOR.Windows
                         if (p.type == 1)
                             conjunto = p.name;
                         else
-                            Agregar(infos[i], conjunto, p.name, p.value_type == 0 ? p.value_str : p.value_num.ToString(), p.unit);
+                            Agregar(infos[i], conjunto, p.name, p.value_type == (int)GARLATORValueType.vt_string ? p.value_str : p.value_num.ToString(), p.unit);
                     }
                 }
                 else
